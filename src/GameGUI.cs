@@ -555,7 +555,7 @@ public class GameGUI : MonoBehaviour
 			else//No Error is returned
 			{
 				UnityEngine.Debug.Log(RuntimeServices.op_Addition("Request Completed!: ", www.text));
-				PlayerPrefs.SetString(GameControl.PLAYER_NAME_KEY, PlayerName);
+				PlayerPrefs.SetString(GameControl.PLAYER_NAME_KEY, PName);
 				PlayerPrefs.SetInt(GameControl.PLAYER_EXISTS_KEY, 1);
 				PlayerPrefs.Save();
 
