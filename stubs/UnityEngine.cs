@@ -83,12 +83,12 @@ namespace UnityEngine
 			forward = (point - position).normalized;
 		}
 
-		public bool IsChildOf(Transform other)
+		public virtual bool IsChildOf(Transform other)
 		{
 			return this == other || (parent != null && parent.IsChildOf(other));
 		}
 
-		public string Path()
+		public virtual string Path()
 		{
 			return parent == null ? gameObject.name : parent.Path() + "/" + gameObject.name;
 		}
@@ -290,7 +290,7 @@ namespace UnityEngine
 		public static float time, timeScale = 1;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
