@@ -37,9 +37,16 @@ public class Race
 
 	public static void LoadLevel(int level)
 	{
-		Console.WriteLine(level == 2 ? "level 2: the race again" : "level " + level + ": the main menu, no part of this code; the race ends here");
-		if (level == 2) Build();
-		else inMenu = true;
+		if (level == 2)
+		{
+			Console.WriteLine("level 2: the race again");
+			Build();
+		}
+		else
+		{
+			Console.WriteLine("level " + level + ": the main menu, no part of this code; the race ends here");
+			inMenu = true;
+		}
 	}
 
 	// Handles one event; false once the game has left the race for the menu.

@@ -27,8 +27,7 @@ public class Scoreoid
 	public virtual void Serve(HttpListenerContext context)
 	{
 		NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
-		string answer;
-		lock (this) answer = Answer(context.Request.Url.AbsolutePath, form);
+		string answer = Answer(context.Request.Url.AbsolutePath, form);
 		Console.WriteLine("scoreoid: " + context.Request.Url.AbsolutePath + " " + form["username"] + " -> " + answer);
 		using (StreamWriter writer = new StreamWriter(context.Response.OutputStream))
 		{
