@@ -33,9 +33,9 @@ public class GameGUI : MonoBehaviour
 	Texture NearMissBgTex;
 
 	[NonSerialized]
-	private static int DollarsCount = 0, BoostBars = 0, BoostBarsCount = 0;
+	private int DollarsCount = 0, BoostBars = 0, BoostBarsCount = 0;
 	[NonSerialized]
-	private static string BoostCountText = "0x";
+	private string BoostCountText = "0x";
 	Rect BoostLabelRect, BoostHudRect, BoostBtnRect, BoostDot1Rect, BoostDot2Rect, BoostDot3Rect;
 	Rect BoostDot4Rect, BoostDot5Rect, BoostDot6Rect;
 
@@ -143,7 +143,7 @@ public class GameGUI : MonoBehaviour
 		DollarRect2 = new LTRect(0.5f * w, 0.5f * h, 0.2f * w, 0.1f * w);
 		DollarRect3 = new LTRect(0.5f * w, 0.3f * h, 0.2f * w, 0.1f * w);
 
-		if (PlayerPrefs.GetInt("SOUND", 1) == 0) AudioListener.pause = false;
+		if (PlayerPrefs.GetInt("SOUND", 1) == 0) AudioListener.pause = true;
 	}
 
 	public virtual void Update()
@@ -152,7 +152,7 @@ public class GameGUI : MonoBehaviour
 
 		currentSpeed = (int)target.rigidbody.velocity.magnitude;
 
-		if (PauseDialog) AudioListener.pause = true; else AudioListener.pause = false;
+		if (PauseDialog || ShowDialog || PlayerPrefs.GetInt("SOUND", 1) == 0) AudioListener.pause = true; else AudioListener.pause = false;
 
 		foreach (Touch touch in Input.touches)
 		{
@@ -502,8 +502,8 @@ public class GameGUI : MonoBehaviour
 		GUI.DrawTexture(rect1, SpeedMeterBackground);
 		Rect rect2 = new Rect(94, 25, 12, 80);
 		Vector2 pivot = new Vector2(99.5f, 99.5f);
-		GUIUtility.RotateAroundPivot(((currentSpeed * 0.78f) - 140), pivot);
 		Matrix4x4 backup = GUI.matrix;
+		GUIUtility.RotateAroundPivot(((currentSpeed * 0.78f) - 140), pivot);
 		GUI.DrawTexture(rect2, SpeedMeterNeedle);
 		GUI.matrix = backup;
 		GUI.EndGroup();
@@ -632,6 +632,7 @@ public class GameGUI : MonoBehaviour
 			xml.XmlResolver = null;
 			xml.LoadXml(www.text);
 
+			if (xml.GetElementsByTagName("player").Count == 0) yield break;
 			string playerName = xml.GetElementsByTagName("player")[0].Attributes.GetNamedItem("username").Value;
 			int playerScore = int.Parse(xml.GetElementsByTagName("score")[0].Attributes.GetNamedItem("score").Value);
 				

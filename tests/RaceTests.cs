@@ -23,16 +23,9 @@ public class RaceTests
 		Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:" + port);
 		Environment.SetEnvironmentVariable("PLAYERPREFS", prefsFile);
 		Engine.levelLoader = Race.LoadLevel;
-		foreach (string counter in new[] { "DollarsCount", "BoostBars", "BoostBarsCount" }) Static(counter).SetValue(null, 0);
-		Static("BoostCountText").SetValue(null, "0x");
 		GameControl.PlayerBike = "HayabusaBike";
 		Application.loadedLevel = 0;
 		Restart();
-	}
-
-	static FieldInfo Static(string name)
-	{
-		return typeof(GameGUI).GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
 	}
 
 	static void Restart()
