@@ -19,7 +19,7 @@ public class GameGUI : MonoBehaviour
 	GameObject target, Ragdoll;
 	string PlayerName = "Player 1";
 
-	bool ShowDialog, MainDialog, NameDialog, PauseDialog, ShowHUD = true, isLoading;
+	bool ShowDialog, MainDialog, NameDialog, PauseDialog, ShowHUD = true, isLoading, SoundOff;
 	string lblString = "Enter Your Name";
 	int currentSpeed;
 
@@ -143,7 +143,7 @@ public class GameGUI : MonoBehaviour
 		DollarRect2 = new LTRect(0.5f * w, 0.5f * h, 0.2f * w, 0.1f * w);
 		DollarRect3 = new LTRect(0.5f * w, 0.3f * h, 0.2f * w, 0.1f * w);
 
-		if (PlayerPrefs.GetInt("SOUND", 1) == 0) AudioListener.pause = true;
+		if (PlayerPrefs.GetInt("SOUND", 1) == 0) AudioListener.pause = SoundOff = true;
 	}
 
 	public virtual void Update()
@@ -152,7 +152,7 @@ public class GameGUI : MonoBehaviour
 
 		currentSpeed = (int)target.rigidbody.velocity.magnitude;
 
-		if (PauseDialog || ShowDialog || PlayerPrefs.GetInt("SOUND", 1) == 0) AudioListener.pause = true; else AudioListener.pause = false;
+		if (PauseDialog || ShowDialog || SoundOff) AudioListener.pause = true; else AudioListener.pause = false;
 
 		foreach (Touch touch in Input.touches)
 		{
