@@ -114,7 +114,6 @@ public class GameGUI : MonoBehaviour
 		// Initializing Rects
 		BoostHudRect = new Rect(w - 0.26f * w, h - 0.26f * w, 0.25f * w, 0.25f * w);
 		int width = (int)BoostHudRect.width;
-		int height = (int)BoostHudRect.height;
 
 		BoostLabelRect = new Rect(0.4f * width, 0.7f * width, 0.5f * width, 0.2f * width);
 		BoostBtnRect = new Rect(0.4f * width, 0.3f * width, 0.5f * width, 0.69f * width);
@@ -279,9 +278,8 @@ public class GameGUI : MonoBehaviour
 		}
 
 		//Set alpha to 1
-		float alpha = 1.0f;
 		Color c = GUI.color;
-		c.a = alpha;
+		c.a = 1.0f;
 		GUI.color = c;
 
 		if (ShowDialog)
@@ -401,11 +399,9 @@ public class GameGUI : MonoBehaviour
 
 	public virtual void SetHUD()
 	{
-		bool isBoosted = GameControl.isBoosted;
-
 		MainGUI.fontSize = 25;
 		Rect rect = new Rect(0.01f * w, .01f * h, 0.15f * w, .15f * w);
-		GUI.BeginGroup(new Rect(0.01f * w, 0.01f * h, 0.15f * w, 0.15f * w));
+		GUI.BeginGroup(rect);
 		float GUIwidth = rect.width;
 		GUI.DrawTexture(new Rect(0, 0, GUIwidth, GUIwidth), NearMissBgTex);
 		MainGUI.normal.textColor = Color.cyan;
@@ -446,7 +442,7 @@ public class GameGUI : MonoBehaviour
 		MainGUI.fontSize = 40;
 		GUI.Label(BoostLabelRect, BoostCountText, MainGUI);
 
-		if (isBoosted)
+		if (GameControl.isBoosted)
 		{
 			GUI.DrawTexture(BoostBtnRect, BoostBtnSelectedTex);  //Draw Selected Boost Button
 			if (BoostBarsCount > 0) GameControl.SetSpeedLimits(0.5f);
@@ -469,8 +465,7 @@ public class GameGUI : MonoBehaviour
 		}
 		else GUI.DrawTexture(BoostBtnRect, BoostBtnTex); //Draw Normal Boost Button
 
-		int BoostDots = BoostBars;
-		switch (BoostDots)
+		switch (BoostBars)
 		{
 			case 0: GUI.DrawTexture(BoostDot1Rect, BoostDotTex); GUI.DrawTexture(BoostDot2Rect, BoostDotTex); GUI.DrawTexture(BoostDot3Rect, BoostDotTex);  //Draw Normal Boost Dot
 					GUI.DrawTexture(BoostDot4Rect, BoostDotTex); GUI.DrawTexture(BoostDot5Rect, BoostDotTex); GUI.DrawTexture(BoostDot6Rect, BoostDotTex);
