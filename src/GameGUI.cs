@@ -493,13 +493,13 @@ public class GameGUI : MonoBehaviour
 		GUI.EndGroup();
 
 		GUI.BeginGroup(new Rect(0.03f * w, 0.65f * h, 200, 200));
-		Rect rect1 = new Rect(0, 0, 200, 200);
-		GUI.DrawTexture(rect1, SpeedMeterBackground);
-		Rect rect2 = new Rect(94, 25, 12, 80);
+		Rect meterRect = new Rect(0, 0, 200, 200);
+		GUI.DrawTexture(meterRect, SpeedMeterBackground);
+		Rect needleRect = new Rect(94, 25, 12, 80);
 		Vector2 pivot = new Vector2(99.5f, 99.5f);
 		Matrix4x4 backup = GUI.matrix;
 		GUIUtility.RotateAroundPivot(((currentSpeed * 0.78f) - 140), pivot);
-		GUI.DrawTexture(rect2, SpeedMeterNeedle);
+		GUI.DrawTexture(needleRect, SpeedMeterNeedle);
 		GUI.matrix = backup;
 		GUI.EndGroup();
 	}
