@@ -641,7 +641,7 @@ public class GameGUI : MonoBehaviour
 
 	public virtual bool CheckInternet() //Check for a network address
 	{
-		return Network.player.ipAddress.ToString() != "0.0.0.0" ? true : false;
+		return Network.player.ipAddress != "0.0.0.0";
 	}
 
 	public virtual void Main()
