@@ -583,7 +583,7 @@ public class GameGUI : MonoBehaviour
 			UnityEngine.Debug.Log(RuntimeServices.op_Addition("WWW Error: ", www.error));
 	}
 
-	public virtual IEnumerator GetPlayer()  //Retreive Default Player from scoreoid
+	public virtual IEnumerator GetPlayer()  //Retrieve Default Player from scoreoid
 	{
 		string url = "https://api.scoreoid.com/v1/getPlayer";
 
@@ -603,7 +603,7 @@ public class GameGUI : MonoBehaviour
 			UnityEngine.Debug.Log(RuntimeServices.op_Addition("WWW Error: ", www.error));
 	}
 
-	public virtual IEnumerator GetBestScore() //Check the hugh score
+	public virtual IEnumerator GetBestScore() //Check the high score
 	{ 
 		string url = "https://api.scoreoid.com/v1/getTopScores";
 
